@@ -675,6 +675,70 @@ namespace EncoreAnalytics
 
             return false;
         }
+
+        /// <summary>
+        /// 读取当前 Outlook 账户的邮箱地址
+        /// </summary>
+        /// <param name="hasRetainedEmails">是否存在保留邮件</param>
+        /// <returns>小写邮箱地址 - 账户名</returns>
+        private Dictionary<string, string> initCurrentOEAccounts(ref bool hasRetainedEmails)
+        {
+            Dictionary<string, string> accounts = new Dictionary<string, string>();
+            foreach (RDOAccount account in mRDOSession.Accounts)
+            {
+                if (!string.IsNullOrEmpty(account.SMTPAddress))
+                {
+                    accounts[account.SMTPAddress.ToLower()] = account.Name;
+                }
+            }
+
+            return accounts;
+        }
+
+        /// <summary>
+        /// 将选中邮箱的文件夹（系统文件夹除外）加入待分析列表
+        /// </summary>
+        private void AddPersonalFolderToFlatList()
+        {
+            mProcessedStoreList.Clear();
+            foreach (ListViewItem item in lvMailbox.CheckedItems)
+            {
+                ProcessedStore processedStore = new ProcessedStore();
+                processedStore.StoreID = item.ImageKey;
+                processedStore.StoreName = item.Text;
+                processedStore.FlatFolderList = new ArrayList();
+                foreach (RDOStore rdoStore in mRDOSession.Stores)
+                {
+                    if (rdoStore.EntryID == processedStore.StoreID)
+                    {
+                        AddFolderToFlatList(rdoStore, rdoStore.IPMRootFolder, processedStore.StoreName, ref processedStore);
+                    }
+                }
+
+                mProcessedStoreList.Add(processedStore);
+            }
+        }
+
+        /// <summary>
+        /// 递归加入子文件夹
+        /// </summary>
+        private void AddFolderToFlatList(RDOStore rdoStore, RDOFolder parentFolder, string parentPath, ref ProcessedStore processedStore)
+        {
+            foreach (RDOFolder rdoFolder in parentFolder.Folders)
+            {
+                if (IsSpecialFolder(rdoStore, rdoFolder)) continue;
+
+                OutlookFolder outlookFolder = new OutlookFolder();
+                outlookFolder.EntryID = rdoFolder.EntryID;
+                outlookFolder.StoreID = rdoFolder.StoreID;
+                outlookFolder.FolderName = rdoFolder.Name;
+                outlookFolder.FullPath = parentPath + "\\" + rdoFolder.Name;
+                processedStore.FlatFolderList.Add(outlookFolder);
+                processedStore.TotalItemsCount += rdoFolder.Items.Count;
+
+                AddFolderToFlatList(rdoStore, rdoFolder, outlookFolder.FullPath, ref processedStore);
+            }
+        }
         #endregion
 
         #region Click Event ######################################
@@ -1014,6 +1078,7 @@ namespace EncoreAnalytics
                     }
                     conn.Close();
                 }
+                conn = null;
 
                 ShowResultPanel();
                 System.Windows.Forms.Application.DoEvents();
