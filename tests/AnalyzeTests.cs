@@ -55,7 +55,8 @@ namespace EncoreAnalytics.Tests
             using (frmAnalyze form = App.Analyze("Main"))
             {
                 Assert.False(App.Get<Panel>(form, "pnlSelectMailbox").Visible);
-                Assert.Equal(App.Get<ProgressBar>(form, "progressBarAnalyze").Maximum, App.Get<ProgressBar>(form, "progressBarAnalyze").Value);
+                // Inbox, Sent and Drafts; Deleted Items is left out.
+                Assert.Equal("(15/15 Items)", App.Get<Label>(form, "lblAnalyzeItemsCount").Text);
             }
             Assert.Equal(14, Number("select count(*) from Email where StoreID='S-MAIN'"));
             Assert.Equal(new object[] { "S-MAIN", "Main" }, App.Rows("select StoreID, StoreName from Store").Single());

@@ -203,15 +203,14 @@ namespace Mono.WebKit
         /// <summary>Every element under this one, in document order.</summary>
         public IElementCollection All => new ElementCollection(node.Descendants().Where(n => n.NodeType == HtmlAgilityPack.HtmlNodeType.Element).Select(n => new Element(n)));
         public string GetAttribute(string name) => node.GetAttributeValue(name, "");
-        public bool HasAttribute(string name) => node.Attributes.Contains(name);
         public string InnerHTML { get => node.InnerHtml; set => node.InnerHtml = value; }
         public string OuterHTML { get => node.OuterHtml; set => throw new NotSupportedException(); }
-        public string TagName => node.Name.ToUpperInvariant();
 
         public IElement AppendChild(IElement child) => throw new NotSupportedException();
         public void Blur() => throw new NotSupportedException();
         public void Focus() => throw new NotSupportedException();
         public IElementCollection GetElementsByTagName(string id) => throw new NotSupportedException();
+        public bool HasAttribute(string name) => throw new NotSupportedException();
         public void ScrollIntoView(bool alignWithTop) => throw new NotSupportedException();
         public void SetAttribute(string name, string value) => throw new NotSupportedException();
         public IElementCollection Children => throw new NotSupportedException();
@@ -232,6 +231,7 @@ namespace Mono.WebKit
         public int ScrollWidth => throw new NotSupportedException();
         public string Style { get => throw new NotSupportedException(); set => throw new NotSupportedException(); }
         public int TabIndex { get => throw new NotSupportedException(); set => throw new NotSupportedException(); }
+        public string TagName => throw new NotSupportedException();
     }
 
     internal class ElementCollection : ArrayList, IElementCollection
