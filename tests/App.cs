@@ -72,11 +72,6 @@ namespace EncoreAnalytics.Tests
             return (T)owner.GetType().GetField(field, Members).GetValue(owner);
         }
 
-        public static object Call(object owner, string method, params object[] args)
-        {
-            return owner.GetType().GetMethod(method, Members, null, args.Select(a => a.GetType()).ToArray(), null).Invoke(owner, args);
-        }
-
         /// <summary>Calls an event handler of the form with no sender.</summary>
         public static void Raise(frmAnalyze form, string handler, EventArgs e)
         {
