@@ -22,19 +22,17 @@ namespace EncoreAnalytics.Tests
             return Convert.ToInt64(App.Rows(sql).Single()[0]);
         }
 
-        /// <summary>Clicks Cancel once the analysis runs and answers the question with answer.</summary>
-        private static App.Dialog CancelDuringRun(frmAnalyze form, string answer)
+        /// <summary>Does action once the analysis runs.</summary>
+        private static void WhenRunning(frmAnalyze form, Action action)
         {
             Timer timer = new Timer { Interval = 1 };
             timer.Tick += delegate
             {
                 if (!App.Get<bool>(form, "mAnalyzing")) return;
                 timer.Stop();
-                App.Raise(form, "btnCancel_Click", EventArgs.Empty);
+                action();
             };
-            App.Dialog question = App.Answer(answer);
             timer.Start();
-            return question;
         }
 
         [Fact]
@@ -142,7 +140,8 @@ namespace EncoreAnalytics.Tests
         {
             frmAnalyze form = App.Open();
             App.Get<ListView>(form, "lvMailbox").Items[0].Checked = true;
-            App.Dialog question = CancelDuringRun(form, "Yes");
+            App.Dialog question = App.Answer("Yes");
+            WhenRunning(form, () => App.Raise(form, "btnCancel_Click", EventArgs.Empty));
             App.Get<Button>(form, "btnStart").PerformClick();
             Assert.Contains("Are you sure you want to cancel?", question.Text);
             Assert.True(form.IsDisposed);
@@ -158,7 +157,8 @@ namespace EncoreAnalytics.Tests
             using (frmAnalyze form = App.Open())
             {
                 App.Get<ListView>(form, "lvMailbox").Items[0].Checked = true;
-                App.Dialog question = CancelDuringRun(form, "No");
+                App.Dialog question = App.Answer("No");
+                WhenRunning(form, () => App.Raise(form, "btnCancel_Click", EventArgs.Empty));
                 App.Get<Button>(form, "btnStart").PerformClick();
                 Assert.True(question.Answered);
                 Assert.False(form.IsDisposed);
@@ -172,15 +172,8 @@ namespace EncoreAnalytics.Tests
         {
             frmAnalyze form = App.Open();
             App.Get<ListView>(form, "lvMailbox").Items[0].Checked = true;
-            Timer timer = new Timer { Interval = 1 };
-            timer.Tick += delegate
-            {
-                if (!App.Get<bool>(form, "mAnalyzing")) return;
-                timer.Stop();
-                form.Close();
-            };
             App.Dialog question = App.Answer("Yes");
-            timer.Start();
+            WhenRunning(form, form.Close);
             App.Get<Button>(form, "btnStart").PerformClick();
             Assert.Contains("Are you sure you want to cancel?", question.Text);
             Assert.True(form.IsDisposed);
