@@ -178,12 +178,10 @@ namespace Redemption
             return Mails.GetEnumerator();
         }
 
-        /// <summary>A new, empty draft in this folder.</summary>
+        /// <summary>A new, empty draft for this folder. Like an unsaved item in Outlook, it is not among the folder's items.</summary>
         public RDOMail Add(object type)
         {
-            RDOMail draft = new RDOMail(store, null);
-            Mails.Add(draft);
-            return draft;
+            return new RDOMail(store, null);
         }
     }
 
