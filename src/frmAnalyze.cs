@@ -798,7 +798,8 @@ namespace EncoreAnalytics
 
                 // The connection is assigned to the conn field so that Query, which reuses the
                 // field when it is not null, reads through this same open connection during the
-                // reply pass below.
+                // reply pass below. A connection that Query opened earlier is closed first.
+                if (conn != null) conn.Close();
                 using (conn = new SQLiteConnection(mConnectionString))
                 {
                     conn.Open();
@@ -1758,7 +1759,7 @@ namespace EncoreAnalytics
         /// <returns>邮箱地址 - Received次数的数据集</returns>
         public DataSet GetReceivedCount()
         {
-            string sql = "Select lower(FromAddress) As FromAddress,Count(*) As ReceivedEmailsCount From Email Where EmailType=0 Group By FromAddress Order By ReceivedEmailsCount Desc";
+            string sql = "Select lower(FromAddress) As FromAddress,Count(*) As ReceivedEmailsCount From Email Where EmailType=0 Group By lower(FromAddress) Order By ReceivedEmailsCount Desc";
             DataSet orginalDs = Query(sql);
             return orginalDs;
         }
@@ -1769,7 +1770,7 @@ namespace EncoreAnalytics
         /// <returns>邮箱地址 - 回复次数的数据集</returns>
         public DataSet GetRepliedCount()
         {
-            string sql = "Select lower(FromAddress) As FromAddress,Count(*) As ReplyTimes From Email Where IsReplied=1 and EmailType=0 Group By FromAddress";
+            string sql = "Select lower(FromAddress) As FromAddress,Count(*) As ReplyTimes From Email Where IsReplied=1 and EmailType=0 Group By lower(FromAddress)";
             DataSet orginalDs = Query(sql);
             return orginalDs;
         }
@@ -1780,7 +1781,7 @@ namespace EncoreAnalytics
         /// <returns>邮箱地址 - 未回复次数的数据集</returns>
         public DataSet GetNotRepliedCount()
         {
-            string sql = "Select lower(FromAddress) As FromAddress,Count(*) As NotReplyTimes From Email Where IsReplied=0 and EmailType=0 Group By FromAddress";
+            string sql = "Select lower(FromAddress) As FromAddress,Count(*) As NotReplyTimes From Email Where IsReplied=0 and EmailType=0 Group By lower(FromAddress)";
             DataSet orginalDs = Query(sql);
             return orginalDs;
         }
@@ -1791,7 +1792,7 @@ namespace EncoreAnalytics
         /// <returns>邮箱地址 - 未读次数的数据集</returns>
         public DataSet GetNotReadCount()
         {
-            string sql = "Select lower(FromAddress) As FromAddress,Count(*) As NotReadCount From Email Where IsUnRead=1 and EmailType=0 Group By FromAddress";
+            string sql = "Select lower(FromAddress) As FromAddress,Count(*) As NotReadCount From Email Where IsUnRead=1 and EmailType=0 Group By lower(FromAddress)";
             DataSet orginalDs = Query(sql);
             return orginalDs;
         }
