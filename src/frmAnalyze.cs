@@ -884,16 +884,16 @@ namespace EncoreAnalytics
                                 continue;
                             }
 
-                            foreach (var item0 in currentFolder.Items)
+                            foreach (var folderItem in currentFolder.Items)
                             {
                                 // Cancel is polled once per item. Returning leaves the using
                                 // block, which closes the connection, and skips the reply pass and
                                 // the report.
                                 if (mStopped) return;
                                 // 如果不是邮件则跳过
-                                if (item0 is RDOMail)
+                                if (folderItem is RDOMail)
                                 {
-                                    rdoMail = (RDOMail)item0;
+                                    rdoMail = (RDOMail)folderItem;
 
                                     // 剔除常规 日历 联系人 工作 笔记 日志 邮箱文件
                                     lblAnalyzeEmail.Text = outlookFolder.FullPath + "\\" + FormatEmptySubject(rdoMail.Subject);
