@@ -1716,8 +1716,7 @@ namespace EncoreAnalytics
         public DataSet GetNeverRepliedPerson()
         {
             string sql = "Select lower(FromAddress) As FromAddress, count(*) As NotReplyTimes From Email Where IsReplied=0 and EmailType=0 and FromAddress<>'' and lower(FromAddress) Not In(Select lower(FromAddress) From Email Where IsReplied=1 Group By lower(FromAddress)) Group By lower(FromAddress) Order By NotReplyTimes Desc";
-            DataSet orginalDs = Query(sql);
-            return orginalDs;
+            return Query(sql);
         }
 
         /// <summary>
@@ -1760,8 +1759,7 @@ namespace EncoreAnalytics
         public DataSet GetReceivedCount()
         {
             string sql = "Select lower(FromAddress) As FromAddress,Count(*) As ReceivedEmailsCount From Email Where EmailType=0 Group By lower(FromAddress) Order By ReceivedEmailsCount Desc";
-            DataSet orginalDs = Query(sql);
-            return orginalDs;
+            return Query(sql);
         }
 
         /// <summary>
@@ -1771,8 +1769,7 @@ namespace EncoreAnalytics
         public DataSet GetRepliedCount()
         {
             string sql = "Select lower(FromAddress) As FromAddress,Count(*) As ReplyTimes From Email Where IsReplied=1 and EmailType=0 Group By lower(FromAddress)";
-            DataSet orginalDs = Query(sql);
-            return orginalDs;
+            return Query(sql);
         }
 
         /// <summary>
@@ -1782,8 +1779,7 @@ namespace EncoreAnalytics
         public DataSet GetNotRepliedCount()
         {
             string sql = "Select lower(FromAddress) As FromAddress,Count(*) As NotReplyTimes From Email Where IsReplied=0 and EmailType=0 Group By lower(FromAddress)";
-            DataSet orginalDs = Query(sql);
-            return orginalDs;
+            return Query(sql);
         }
 
         /// <summary>
@@ -1793,8 +1789,7 @@ namespace EncoreAnalytics
         public DataSet GetNotReadCount()
         {
             string sql = "Select lower(FromAddress) As FromAddress,Count(*) As NotReadCount From Email Where IsUnRead=1 and EmailType=0 Group By lower(FromAddress)";
-            DataSet orginalDs = Query(sql);
-            return orginalDs;
+            return Query(sql);
         }
 
         /// <summary>
@@ -1977,7 +1972,7 @@ namespace EncoreAnalytics
                 // or full-width colon or by whitespace, with case ignored. For example, "RE: FW:
                 // Budget" becomes "Budget".
                 Regex regFixSubject=new Regex(@"(cc|fw|转发|re|重发|答复)[ \t]*([:：]|[ \t]+)[\t ]*",RegexOptions.Singleline|RegexOptions.IgnoreCase );
-                processedMail.TrimmedSubject = regFixSubject.Replace(processedMail.Subject.ToString(), "");
+                processedMail.TrimmedSubject = regFixSubject.Replace(processedMail.Subject, "");
                 NameAndAddress nameAddress = ReadRdoMailSender(rdoMail);
                 processedMail.From = nameAddress.Name;
                 processedMail.FromAddress = nameAddress.Address;
@@ -2072,10 +2067,9 @@ namespace EncoreAnalytics
                 }
                 #endregion
 
-                SQLiteConnection conn = cmd.Connection;
                 // One transaction per mail: the earlier mail's flag update, the recipients, the
                 // Email row and the attachments commit or roll back together.
-                SQLiteTransaction trans = conn.BeginTransaction();
+                SQLiteTransaction trans = cmd.Connection.BeginTransaction();
                 cmd.Transaction = trans;
 
                 try
