@@ -965,7 +965,7 @@ namespace EncoreAnalytics
                                 // 如果子级的前部分和parent相同, 说明是同一会话
                                 if (currentConversationIndex.IndexOf(conversationIndex) != -1)
                                 {
-                                    if (currentEmailType == 0)
+                                    if (currentEmailType == (int)EmailType.received)
                                     {
                                         // 更新conversation data
                                         entryID = currentEntryID;
@@ -973,10 +973,10 @@ namespace EncoreAnalytics
                                         fromAddress = currentFromAddress;
                                         conversationIndex = currentConversationIndex;
                                     }
-                                    else if (currentEmailType == 1)
+                                    else if (currentEmailType == (int)EmailType.sent)
                                     {
                                         // current email is sent and parent is receive
-                                        if (emailType == 0 && currentEmailRecipients.Contains(fromAddress))
+                                        if (emailType == (int)EmailType.received && currentEmailRecipients.Contains(fromAddress))
                                         {
                                             cmd.CommandText = "Update Email Set IsReplied=1, ReplyDateTime=@ReplyDateTime, ReplyEntryID=@ReplyEntryID Where EntryID=@EntryID";
                                             cmd.Parameters.Clear();
