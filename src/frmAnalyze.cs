@@ -561,8 +561,8 @@ namespace EncoreAnalytics
                 if (personalFolder == null) return false;
                 // The folder is reopened by its IDs; a null result or a default message class of
                 // "IPM.DAV", compared case-insensitively, counts as Hotmail.
-                RDOFolder parentFolder = mRDOSession.GetFolderFromID(personalFolder.EntryID, personalFolder.StoreID, MAPI_BEST_ACCESS);
-                if (parentFolder == null || parentFolder.DefaultMessageClass.ToLower() == "ipm.dav")
+                RDOFolder folder = mRDOSession.GetFolderFromID(personalFolder.EntryID, personalFolder.StoreID, MAPI_BEST_ACCESS);
+                if (folder == null || folder.DefaultMessageClass.ToLower() == "ipm.dav")
                     return true;
                 else
                     return false;
@@ -1498,10 +1498,10 @@ namespace EncoreAnalytics
                     conn.Open();
                 }
 
-                SQLiteDataAdapter command = new SQLiteDataAdapter(SQLString, conn);
-                command.SelectCommand.Parameters.AddRange(parameters);
-                command.Fill(ds, "ds");
-                command.Dispose();
+                SQLiteDataAdapter adapter = new SQLiteDataAdapter(SQLString, conn);
+                adapter.SelectCommand.Parameters.AddRange(parameters);
+                adapter.Fill(ds, "ds");
+                adapter.Dispose();
             }
             catch (SQLiteException ex)
             {
@@ -2395,16 +2395,16 @@ namespace EncoreAnalytics
         /// <summary>
         /// 获取图片的MD5
         /// </summary>
-        /// <param name="arrayList">变长<see cref="byte"/>数组</param>
+        /// <param name="bytes">变长<see cref="byte"/>数组</param>
         /// <returns>图片的MD5</returns>
-        private string GetMD5FromArray(byte[] arrayList)
+        private string GetMD5FromArray(byte[] bytes)
         {
             try
             {
                 MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
                 // Only digest bytes 4 to 11 are used. ToString gives 8 bytes as "AA-BB-..." and
                 // removing the dashes leaves 16 hex characters.
-                string merge = BitConverter.ToString(md5.ComputeHash(arrayList), 4, 8);
+                string merge = BitConverter.ToString(md5.ComputeHash(bytes), 4, 8);
                 merge = merge.Replace("-", "");
                 return merge;
             }
